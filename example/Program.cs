@@ -25,8 +25,9 @@ while (!quit && (line = Console.ReadLine()) != null)
 {
     string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 0) continue;
+    if (Console.IsInputRedirected) Console.WriteLine("> " + line.Trim());
     string rest = words.Length > 1 ? words[1].Trim() : "";
-    float seconds = 1f;
+    float seconds = 2f;
     switch (words[0].ToLowerInvariant())
     {
         case "wait":

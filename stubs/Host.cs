@@ -231,15 +231,15 @@ namespace UnityStandIn
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                     if ((live[i].isTrigger || live[j].isTrigger) && live[i].Overlaps(live[j])) now.Add((live[i], live[j]));
-            foreach (var (a, b) in now.Where(p => !contacts.Contains(p)).ToArray())
-            {
-                SendAll(a, "OnTriggerEnter2D", b);
-                SendAll(b, "OnTriggerEnter2D", a);
-            }
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p)).ToArray())
             {
                 SendAll(a, "OnTriggerExit2D", b);
                 SendAll(b, "OnTriggerExit2D", a);
+            }
+            foreach (var (a, b) in now.Where(p => !contacts.Contains(p)).ToArray())
+            {
+                SendAll(a, "OnTriggerEnter2D", b);
+                SendAll(b, "OnTriggerEnter2D", a);
             }
             contacts = now;
         }
