@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,6 @@ public static class MetricsLogger
     /// <summary>A solved question, or the whole demo, with the seconds it took.</summary>
     public static void Log(string id, int attempts, bool success, float seconds)
     {
-        Debug.Log(Prefix + id + " attempts=" + attempts + " success=" + success + " seconds=" + seconds.ToString("0.0"));
+        Debug.Log(Prefix + id + " attempts=" + attempts + " success=" + success + " seconds=" + seconds.ToString("0.0", CultureInfo.InvariantCulture));
     }
 }

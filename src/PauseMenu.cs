@@ -47,7 +47,9 @@ public class PauseMenu : MonoBehaviour
 
     void OnDestroy()
     {
-        // Paused is static and would otherwise outlive the scene that held the menu.
+        // Paused is static and would otherwise outlive the scene that held the menu, and the next
+        // scene would start with time stopped and no menu to resume it.
+        if (Paused) Time.timeScale = 1f;
         Paused = false;
     }
 }

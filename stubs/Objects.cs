@@ -154,9 +154,6 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -168,8 +165,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             if (newParent != null && gameObject.activeInHierarchy) Host.Activated(gameObject);
         }
-
-        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
