@@ -12,7 +12,7 @@ public class GameSession
     public const int StartEnergy = 3;
 
     private static GameSession instance;
-    public static GameSession I => instance ?? (instance = new GameSession());
+    public static GameSession I => instance ??= new GameSession();
 
     /// <summary>Raised on every change of score, energy, clues or achievements.</summary>
     public event System.Action Changed;

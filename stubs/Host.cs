@@ -71,7 +71,8 @@ namespace UnityStandIn
             Mouse.current.BeginFrame();
             RunStarts();
             StepTriggers();
-            foreach (var b in Behaviours().Where(b => b.started && Live(b) && b.enabled).ToArray())
+            // Checked again for each one, since an earlier Update may disable or destroy it.
+            foreach (var b in Behaviours().Where(b => b.started).ToArray())
                 if (Live(b) && b.enabled) Send(b, "Update");
             foreach (var c in coroutines.ToArray())
             {
