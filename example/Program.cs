@@ -75,8 +75,11 @@ public static class ScreenText
     {
         var lines = new List<string> { $"--- {SceneManager.GetActiveScene().name}  {Time.timeSinceLevelLoad:0.0} s ---" };
         foreach (var text in Object.FindObjectsByType<TMP_Text>(FindObjectsSortMode.None))
-            if (Visible(text) && text.GetComponentInParent<Button>() == null && Typed(text).Length > 0)
-                lines.Add("  " + Typed(text).Replace("\n", " / "));
+        {
+            if (!Visible(text) || text.GetComponentInParent<Button>() != null) continue;
+            string typed = Typed(text);
+            if (typed.Length > 0) lines.Add("  " + typed.Replace("\n", " / "));
+        }
         var buttons = Object.FindObjectsByType<Button>(FindObjectsSortMode.None).Where(Visible)
             .Select(b => "[" + Label(b) + (b.interactable ? "]" : " (off)]")).ToArray();
         if (buttons.Length > 0) lines.Add("  buttons: " + string.Join(" ", buttons));

@@ -41,16 +41,18 @@ namespace TMPro
         }
 
         /// <summary>The text without its rich text tags.</summary>
-        public string GetParsedText() => Regex.Replace(text ?? "", "<[^>]*>", "");
+        public string GetParsedText() => WithoutTags(text);
 
         /// <summary>A plain estimate: half the font size for each character of the longest line.</summary>
         public Vector2 GetPreferredValues(string text)
         {
-            string[] lines = Regex.Replace(text ?? "", "<[^>]*>", "").Split('\n');
+            string[] lines = WithoutTags(text).Split('\n');
             int longest = 0;
             foreach (var line in lines) longest = Math.Max(longest, line.Length);
             return new Vector2(longest * fontSize * 0.5f, lines.Length * fontSize * 1.2f);
         }
+
+        static string WithoutTags(string text) => Regex.Replace(text ?? "", "<[^>]*>", "");
     }
 
     public class TextMeshProUGUI : TMP_Text { }
