@@ -27,7 +27,7 @@ public static class Scenes
     static void TitleScene()
     {
         var canvas = Canvas("Canvas");
-        Label(canvas, "Titulo", "THE MISSING DAY\n<size=60%>An English detective story</size>");
+        Label(canvas, "Titulo", "ENGLISH DETECTIVE\n<size=60%>An English detective story</size>");
         var press = Label(canvas, "Presiona", "PRESS ANY KEY");
 
         var fade = Object("Fundido", canvas);
