@@ -31,7 +31,8 @@ public static class ClueLibrary
     {
         // Each preset starts from these defaults and sets only what differs. lookBack,
         // description, promptText and question are not reset here, so they keep their inspector
-        // values unless the case sets them.
+        // values unless the case sets them. Personalizada keeps every field as it is.
+        if (c.preset == ClueId.Personalizada) return;
         c.hasQuestion = true; c.countsAsClue = true; c.hideWhenDone = false;
         c.before = new string[0]; c.nextObjective = "";
         switch (c.preset)

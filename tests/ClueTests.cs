@@ -77,4 +77,17 @@ public class ClueTests : Play
         Assert.DoesNotContain("Hoja 1", Screen);
         Assert.Contains("+10  Script Page 1", Screen);
     }
+
+    [Fact]
+    public void ACustomClueKeepsItsHandWrittenTexts()
+    {
+        var door = new UnityEngine.GameObject("Door").AddComponent<Clue>();
+        door.hasQuestion = false;
+        door.before = new[] { "Locked?" };
+        door.nextObjective = "Open it.";
+        ClueLibrary.Apply(door);
+        Assert.False(door.hasQuestion);
+        Assert.Equal(new[] { "Locked?" }, door.before);
+        Assert.Equal("Open it.", door.nextObjective);
+    }
 }
