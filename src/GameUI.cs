@@ -175,10 +175,10 @@ public class GameUI : MonoBehaviour
     {
         // Does nothing until Build has created the HUD texts.
         if (scoreText == null) return;
-        var score = GameSession.I;
-        scoreText.text = $"<color=#C9A24D>POINTS</color> {score.Score}";
+        var session = GameSession.I;
+        scoreText.text = $"<color=#C9A24D>POINTS</color> {session.Score}";
         // Five energy fills the bar; 3 energy gives 0.6.
-        energyFill.fillAmount = score.Energy / 5f;
+        energyFill.fillAmount = session.Energy / 5f;
     }
 
     /// <summary> Pastilla discreta unas líneas por debajo de Enedina. </summary>
