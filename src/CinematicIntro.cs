@@ -191,14 +191,14 @@ public class CinematicIntro : MonoBehaviour
         // The label keeps only the left 200 of the 760 px row, right-aligned against the bar.
         name.rectTransform.offsetMax = new Vector2(-560f, 0f);
 
-        var barBg = UIKit.Box(row, "Barra", color);
-        barBg.anchorMin = new Vector2(0f, 0.15f);
-        barBg.anchorMax = new Vector2(0f, 0.85f);
-        barBg.pivot = new Vector2(0f, 0.5f);
-        barBg.anchoredPosition = new Vector2(215f, 0f);
+        var bar = UIKit.Box(row, "Barra", color);
+        bar.anchorMin = new Vector2(0f, 0.15f);
+        bar.anchorMax = new Vector2(0f, 0.85f);
+        bar.pivot = new Vector2(0f, 0.5f);
+        bar.anchoredPosition = new Vector2(215f, 0f);
         // The bar is 460 px at value == max. For example, 440/600 gives about 337 px and 488/600
         // about 374 px, starting at x = 215.
-        barBg.sizeDelta = new Vector2(460f * value / max, 0f);
+        bar.sizeDelta = new Vector2(460f * value / max, 0f);
 
         var num = UIKit.Text(row, value.ToString(), 18f, UIKit.Gold, TextAlignmentOptions.MidlineLeft);
         // The number starts 10 px past the bar's end. For example, 440 sits at 225 + 337 = about
