@@ -35,7 +35,7 @@ public class CinematicIntro : MonoBehaviour
     /// Slides run strictly in order. Once ESC sets skipAll, every later Slide returns at once and
     /// the animatic is skipped, so the scene change comes next.
     /// </summary>
-    System.Collections.IEnumerator Start()
+    IEnumerator Start()
     {
         canvas = UIKit.Canvas(transform, "Cinematica", 10);
         UIKit.Stretch(UIKit.Box(canvas, "Negro", Color.black));
@@ -92,7 +92,7 @@ public class CinematicIntro : MonoBehaviour
     }
 
     // Each slide fades in/out instead of cutting the scene.
-    System.Collections.IEnumerator Slide(Fill fill)
+    IEnumerator Slide(Fill fill)
     {
         // Nothing is built for a slide once ESC has been pressed.
         if (skipAll) yield break;
@@ -119,7 +119,7 @@ public class CinematicIntro : MonoBehaviour
         Destroy(go);
     }
 
-    System.Collections.IEnumerator PlayVideo()
+    IEnumerator PlayVideo()
     {
         // Stretch to the canvas (aspect kept by the AspectRatioFitter)
         // so the video fills the 16:9 screen instead of a corner.
@@ -208,7 +208,7 @@ public class CinematicIntro : MonoBehaviour
     }
 
     // Animates a canvas group's alpha using unscaled time.
-    static System.Collections.IEnumerator FadeGroup(CanvasGroup g, float from, float to, float seconds)
+    static IEnumerator FadeGroup(CanvasGroup g, float from, float to, float seconds)
     {
         // Unscaled time keeps fades running even when timeScale is 0.
         for (float t = 0f; t < seconds; t += Time.unscaledDeltaTime)
